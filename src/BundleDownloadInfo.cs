@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BundleDownloadInfo {
+
+	public int totalSize;
+	public int downloaded;
+	public float progress;	
+
+	public BundleDownloadInfo(int _bytesDownloaded, int _size , float _progress){
+		totalSize = (int)_size;
+		downloaded = (int)_bytesDownloaded;
+		progress = _progress;
+	}
+}
