@@ -190,12 +190,16 @@ public class ArcScrollList : MonoBehaviour
 
     public void SelectNextItem()
     {
-
+        _toAngle = (_currentItemIndex + 1) * itemAngle;
+        _fromAngle = contentAngle;
+        _count = _prevK = 0;
     }
 
     public void SelectPrevItem()
     {
-
+        _toAngle = (_currentItemIndex - 1) * itemAngle;
+        _fromAngle = contentAngle;
+        _count = _prevK = 0;
     }
 
     /// <summary>

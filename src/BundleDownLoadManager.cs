@@ -167,13 +167,13 @@ public class BundleDownLoadManager : MonoBehaviour {
 			AssetBundle bundle = bundleDownloader.assetBundle;
 			
 			//如果已经存在该Bundle时将添加一个警告日志
-			if (downloadedBundleDic.ContainsKey(info.URL)) {
+			if (downloadedBundleDic.ContainsKey(bundleName)) {
 				MyLog("already exeist bundle Key " +info.URL);
 			}
 			
 			else{
 				MyLog("add bundle Key "+info.URL);
-				downloadedBundleDic.Add(info.URL, bundle);
+				downloadedBundleDic.Add(bundleName, bundle);
 			}
 			
 			if(info.completeCallback != null){
