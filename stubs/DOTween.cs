@@ -85,7 +85,7 @@ namespace DG.Tweening
 		public static void DOKill(this Component c)
 		{
 			if (DOTweenRunner.runner != null)
-				foreach (var t in DOTweenRunner.runner.tweens) if (t.target == c) t.killed = true;
+				foreach (var t in DOTweenRunner.runner.tweens) if (ReferenceEquals(t.target, c)) t.killed = true;
 		}
 	}
 }

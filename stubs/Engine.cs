@@ -398,7 +398,8 @@ namespace UnityEngine
 			if (go == null)
 			{
 				obj.destroyed = true;
-				((Component)obj).gameObject.components.Remove((Component)obj);
+				if (obj is Component)
+					((Component)obj).gameObject.components.Remove((Component)obj);
 				return;
 			}
 			foreach (Transform child in go.transform.children.ToList())
