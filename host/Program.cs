@@ -113,7 +113,7 @@ public static class Host
 			if (label != null)
 				lines.Add(name + ": \"" + label.text + "\"");
 			if (sprite != null && sprite.color.a > 0)
-				lines.Add(name + ": [" + sprite.spriteName + "]");
+				lines.Add(name + ": [" + sprite.spriteName + "]" + (g.transform.lossyScale.y < 0 ? " inner" : ""));
 			if (bar != null)
 				lines.Add(name + ": " + bar.value.ToString("0.00", CultureInfo.InvariantCulture));
 		}

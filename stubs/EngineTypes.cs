@@ -137,7 +137,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool quitRequested;
-		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rhythm-game");
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "rhythm-game");
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static bool isPlaying { get { return true; } }
 		public static SystemLanguage systemLanguage
