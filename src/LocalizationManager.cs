@@ -11,9 +11,7 @@ public class LocalizationManager {
 		texts = JsonReader.Deserialize<Dictionary<string, string>>(Resources.Load<TextAsset>("Localization/" + code).text);
 	}
 
-	// A key with no text (or none loaded yet) shows as itself.
 	public string GetText(string key){
-		string text;
-		return texts.TryGetValue(key, out text) ? text : key;
+		return texts[key];
 	}
 }
