@@ -30,11 +30,11 @@ public static class Host
 
 	public static void Wait(float seconds)
 	{
-		for (int i = 0; i < seconds * 60 && !Application.quitRequested; i++)
+		for (int i = 0; i < Math.Round(seconds * 60) && !Application.quitRequested; i++)
 			Player.Frame();
 	}
 
-	/// <summary>Runs one typed command; gives what `show` prints, or an error line, else "".</summary>
+	/// <summary>Runs one typed command, then two frames, so that what it opened has started; gives what `show` prints, or an error line, else "".</summary>
 	public static string Command(string line)
 	{
 		string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -51,12 +51,12 @@ public static class Host
 		if (a[0] == "key" && a.Length > 1 && a[1] == "escape")
 		{
 			Input.keysDown.Add(KeyCode.Escape);
-			Player.Frame();
+			Wait(2 / 60f);
 			return "";
 		}
 		GameObject go = a.Length > 1 ? Find(a[1]) : null;
 		if (go == null)
-			return "no active object " + (a.Length > 1 ? a[1] : "") + "\n";
+			return "no visible object " + (a.Length > 1 ? a[1] : "") + "\n";
 		UIEventListener listener = UIEventListener.Get(go);
 		if (a[0] == "click" && listener.onClick != null)
 			listener.onClick(go);
@@ -80,18 +80,18 @@ public static class Host
 		}
 		else
 			return "can't " + line + "\n";
-		Player.Frame();
+		Wait(2 / 60f);
 		return "";
 	}
 
-	/// <summary>The active object named NAME, or a/b: b with an ancestor named a.</summary>
+	/// <summary>The visible object named NAME, or a/b: b with an ancestor named a.</summary>
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');
 		return Player.objects.FirstOrDefault(g =>
 		{
 			int i = parts.Length - 1;
-			if (!g.activeInHierarchy || g.name != parts[i--])
+			if (!Visible(g) || g.name != parts[i--])
 				return false;
 			for (Transform t = g.transform.parent; t != null && i >= 0; t = t.parent)
 				if (t.gameObject.name == parts[i])
