@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,12 +7,7 @@ public class GameTests
 	/// <summary>A later start with the wheel on the song and the crystals given.</summary>
 	static void StartOn(int song, int crystal)
 	{
-		Player.Reset(Directory.CreateTempSubdirectory().FullName);
-		GameData.instance.isCompleteTutorial = true;
-		GameData.instance.crystal = crystal;
-		GameData.instance.selectedSong = new SongInfo { index = song };
-		GameData.instance.SaveData();
-		Host.Start();
+		Play.Start(true, crystal, song);
 		Play.Do("wait 2");
 	}
 

@@ -6,14 +6,16 @@ using Xunit;
 /// <summary>Runs the game through the host's scenes and commands, as a person at the host would, with prefs of its own.</summary>
 static class Play
 {
-	/// <summary>A start with nothing saved, or, after tutorialDone, with the tutorial cleared and crystals as given.</summary>
-	public static void Start(bool tutorialDone = true, int crystal = 10)
+	/// <summary>A start with nothing saved, or, after tutorialDone, with the tutorial cleared, crystals as given and
+	/// the wheel to focus the given song.</summary>
+	public static void Start(bool tutorialDone = true, int crystal = 10, int song = 0)
 	{
 		Player.Reset(Directory.CreateTempSubdirectory().FullName);
 		if (tutorialDone)
 		{
 			GameData.instance.isCompleteTutorial = true;
 			GameData.instance.crystal = crystal;
+			GameData.instance.selectedSong = new SongInfo { index = song };
 			GameData.instance.SaveData();
 		}
 		Host.Start();

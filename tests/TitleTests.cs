@@ -9,11 +9,7 @@ public class TitleTests
 	/// <summary>A later start whose wheel focuses the given song.</summary>
 	static void StartOn(int song)
 	{
-		Player.Reset(Directory.CreateTempSubdirectory().FullName);
-		GameData.instance.isCompleteTutorial = true;
-		GameData.instance.selectedSong = new SongInfo { index = song };
-		GameData.instance.SaveData();
-		Host.Start();
+		Play.Start(true, 10, song);
 		Play.Do("wait 2");
 	}
 
