@@ -171,7 +171,7 @@ public class BundleDownLoadManager : MonoBehaviour {
 				MyLog("already exeist bundle Key " +info.URL);
 			}
 			
-			else{
+			else if(bundle != null){
 				MyLog("add bundle Key "+info.URL);
 				downloadedBundleDic.Add(bundleName, bundle);
 			}

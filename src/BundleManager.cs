@@ -34,6 +34,7 @@ public class BundleManager{
 		foreach(BundleInfo ap in packageList){
 			BundleDownLoadManager.instance.DownlaodBundle(ap);
 		}
+		BundleDownLoadManager.instance.Run();
 	}
 
 	public void LoadPackage(string packageName,System.Action<string, AssetBundle> callback){

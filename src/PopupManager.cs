@@ -13,8 +13,7 @@ public class PopupManager : MonoBehaviour {
 			_instance = this;
 			_instance.Init();
 		}else if(_instance != this) {
-			// Only this component is destroyed, not its GameObject.
-			DestroyImmediate(this,true);
+			DestroyImmediate(this.gameObject,true);
 		}
 	}
 	private void Init(){

@@ -165,6 +165,10 @@ public class TitleUI : MonoBehaviour
 
     public void ReselectSong()
     {
+        if (selectedSong == null)
+        {
+            return;
+        }
         SelectedSong(selectedSong.index);
     }
 

@@ -57,13 +57,16 @@ public class TutorialManager : MonoBehaviour {
 			return;
 		}
 		// The duration argument is not used; the fade-out always takes 0.2 seconds.
-		DOTween.To(()=> {return activityTutorial.alpha;}, x=> {activityTutorial.alpha = x;}, 0, 0.2f).OnComplete(HideComplte);
+		UIPanel tuto = activityTutorial;
+		DOTween.To(()=> {return tuto.alpha;}, x=> {tuto.alpha = x;}, 0, 0.2f).OnComplete(()=> HideComplte(tuto));
 	}
 	/// <summary>
-	/// Clearing the reference lets a later HideTutorial return early.
+	/// Clearing the reference lets a later HideTutorial return early, unless another panel is shown since.
 	/// </summary>
-	void HideComplte(){
-		activityTutorial.gameObject.SetActive (false);
-		activityTutorial = null;
+	void HideComplte(UIPanel tuto){
+		tuto.gameObject.SetActive (false);
+		if (activityTutorial == tuto) {
+			activityTutorial = null;
+		}
 	}
 }

@@ -47,10 +47,9 @@ public class BundleTests
 		bool done = false;
 		BundleManager.instance.progressHandler = (p, i, n) => totals.Add(n);
 		BundleManager.instance.allCompleteHandler = () => done = true;
-		BundleManager.instance.LoadAllPackage(new List<BundleInfo> { new BundleInfo("p1", 1, (n, b) => got[n] = b), new BundleInfo("p2", 1, (n, b) => got[n] = b) });
-		for (Stopwatch t = Stopwatch.StartNew(); !done && t.Elapsed.TotalSeconds < 10;)
-			Player.Frame();
-		Assert.True(done);
+		var packages = new List<BundleInfo> { new BundleInfo("p1", 1, (n, b) => got[n] = b), new BundleInfo("p2", 1, (n, b) => got[n] = b) };
+		BundleManager.instance.LoadAllPackage(packages);
+		Until(() => done);
 		Assert.Equal(2, hits);
 		Assert.Contains(2, totals);
 		Assert.Equal(-1, totals[^1]);
@@ -66,6 +65,25 @@ public class BundleTests
 		AssetBundleManager.m_LoadedAssetBundles["p1"] = new LoadedAssetBundle(again);
 		Assert.False(new AssetBundleLoadManifestOperation("p1", "AssetBundleManifest", typeof(AssetBundleManifest)).Update());
 		Assert.NotNull(AssetBundleManager.AssetBundleManifestObject);
+
+		done = false;
+		BundleManager.instance.allCompleteHandler = () => done = true;
+		BundleManager.instance.LoadAllPackage(packages);
+		Assert.True(done);
+		Assert.Equal(2, hits);
+
 		server.Stop();
+		done = false;
+		BundleManager.instance.allCompleteHandler = () => done = true;
+		BundleManager.instance.LoadAllPackage(new List<BundleInfo> { new BundleInfo("p3", 1) });
+		Until(() => done);
+		BundleManager.instance.ClearCache();
+	}
+
+	static void Until(System.Func<bool> done)
+	{
+		for (Stopwatch t = Stopwatch.StartNew(); !done() && t.Elapsed.TotalSeconds < 10;)
+			Player.Frame();
+		Assert.True(done());
 	}
 }
