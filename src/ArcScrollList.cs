@@ -121,7 +121,7 @@ public class ArcScrollList : MonoBehaviour
 
         foreach (var item in listItemArr)
         {
-            item.SetForcus(_currentItemIndex == item.itemIndex);
+            item.SetFocus(_currentItemIndex == item.itemIndex);
         }
     }
 
@@ -345,7 +345,7 @@ public class ArcScrollList : MonoBehaviour
 
     }
 
-    private Vector3 MousePosition2ScreenPostion(Vector3 mousePosition)
+    private Vector3 MousePosition2ScreenPosition(Vector3 mousePosition)
     {
         Vector3 retVec = new Vector3();
         retVec.x = mousePosition.x / (float)Screen.width * 640.0f;

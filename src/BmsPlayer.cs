@@ -220,7 +220,7 @@ public class BmsPlayer : MonoBehaviour {
 		if(eventData.key == 0x11){
 			int layer = int.Parse( eventData.value);
 			Debug.Log("ChangeLayer : " +layer +"     " + eventData.nodeIndex);
-			orbit.SetSpkieNodeLayer(eventData.nodeIndex, layer);
+			orbit.SetSpikeNodeLayer(eventData.nodeIndex, layer);
 		}
 
 	}

@@ -66,10 +66,10 @@ public class BundleDownLoadManager : MonoBehaviour {
 	}
 
 
-	public void DownlaodBundle(BundleInfo info){
+	public void DownloadBundle(BundleInfo info){
 		string bundleName = info.URL.EndsWith(".unity3d") ? info.URL : info.URL +".unity3d";
 
-		MyLog("downlaodBundle " + bundleName);
+		MyLog("downloadBundle " + bundleName);
 
 		if (downloadedBundleDic.ContainsKey(bundleName))
 		{

@@ -32,7 +32,7 @@ public class BundleManager{
 
 		packageList = list;
 		foreach(BundleInfo ap in packageList){
-			BundleDownLoadManager.instance.DownlaodBundle(ap);
+			BundleDownLoadManager.instance.DownloadBundle(ap);
 		}
 		BundleDownLoadManager.instance.Run();
 	}
@@ -43,7 +43,7 @@ public class BundleManager{
 			if(ap.URL.StartsWith(packageName) ){
 				
 				BundleInfo info = new BundleInfo(packageName, ap.version , callback);
-				BundleDownLoadManager.instance.DownlaodBundle(info);
+				BundleDownLoadManager.instance.DownloadBundle(info);
 			}
 		}
 

@@ -82,7 +82,7 @@ public class GameData : MonoBehaviour {
 	public void AddPlayList(int index , bool isUnlock = false){
 		if(playList ==null ) playList = new List<PlayMusic>();
 
-		if(!CheckContianIndex(index)){
+		if(!CheckContainIndex(index)){
 			PlayMusic music = new PlayMusic();
 			music.index = index;
 			music.isUnlocked = isUnlock;
@@ -176,7 +176,7 @@ public class GameData : MonoBehaviour {
 		return null;
 	}
 
-	bool CheckContianIndex(int index){
+	bool CheckContainIndex(int index){
 		foreach(PlayMusic test in playList){
 			if(test.index == index){
 				return true;

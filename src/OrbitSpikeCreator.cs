@@ -77,7 +77,7 @@ public class OrbitSpikeCreator : MonoBehaviour {
 		}
 	}
 
-	public void SetSpkieNodeLayer(int nodeIndex, int layer){
+	public void SetSpikeNodeLayer(int nodeIndex, int layer){
 		layers[nodeIndex] = layer;
 		if(halfNode[nodeIndex % 2] != nodeIndex) return;
 		foreach(Spike s in spikes[nodeIndex % 2]) s.gameObject.layer = layer;

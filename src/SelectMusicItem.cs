@@ -22,7 +22,7 @@ public class SelectMusicItem : MonoBehaviour {
 		icon.spriteName = info.icon;
 	}
 
-	public void SetForcus(bool isForcus){
-		focus.gameObject.SetActive(isForcus);
+	public void SetFocus(bool isFocus){
+		focus.gameObject.SetActive(isFocus);
 	}
 }

@@ -58,12 +58,12 @@ public class TutorialManager : MonoBehaviour {
 		}
 		// The duration argument is not used; the fade-out always takes 0.2 seconds.
 		UIPanel tuto = activityTutorial;
-		DOTween.To(()=> {return tuto.alpha;}, x=> {tuto.alpha = x;}, 0, 0.2f).OnComplete(()=> HideComplte(tuto));
+		DOTween.To(()=> {return tuto.alpha;}, x=> {tuto.alpha = x;}, 0, 0.2f).OnComplete(()=> HideComplete(tuto));
 	}
 	/// <summary>
 	/// Clearing the reference lets a later HideTutorial return early, unless another panel is shown since.
 	/// </summary>
-	void HideComplte(UIPanel tuto){
+	void HideComplete(UIPanel tuto){
 		tuto.gameObject.SetActive (false);
 		if (activityTutorial == tuto) {
 			activityTutorial = null;
