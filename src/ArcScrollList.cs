@@ -149,7 +149,7 @@ public class ArcScrollList : MonoBehaviour
         listItemArr = new SelectMusicItem[listItemN];
         for (int i = 0; i < listItemN; i++)
         { 
-            SelectMusicItem item = (SelectMusicItem)Instantiate(listItem);
+            SelectMusicItem item = Instantiate(listItem);
             listItemArr[i] = item;
             item.transform.parent = transform;
             item.transform.localScale = Vector3.one;
@@ -348,8 +348,8 @@ public class ArcScrollList : MonoBehaviour
     private Vector3 MousePosition2ScreenPosition(Vector3 mousePosition)
     {
         Vector3 retVec = new Vector3();
-        retVec.x = mousePosition.x / (float)Screen.width * 640.0f;
-        retVec.y = mousePosition.y / (float)Screen.height * 1136.0f;
+        retVec.x = mousePosition.x / Screen.width * 640.0f;
+        retVec.y = mousePosition.y / Screen.height * 1136.0f;
         return retVec;
     }
 }

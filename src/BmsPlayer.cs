@@ -143,8 +143,7 @@ public class BmsPlayer : MonoBehaviour {
 		float sysTime = getBGMPlayTime();
 
 
-		float tempRotValue = bmsData.BPM /60f;
-		float rotValue = tempRotValue * 45f;
+		float rotValue = bmsData.BPM /60f * 45f;
 
 		if(isFirstNode){
 			Debug.Log(bmsData.BPM);

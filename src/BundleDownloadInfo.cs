@@ -7,8 +7,8 @@ public class BundleDownloadInfo {
 	public float progress;	
 
 	public BundleDownloadInfo(int _bytesDownloaded, int _size , float _progress){
-		totalSize = (int)_size;
-		downloaded = (int)_bytesDownloaded;
+		totalSize = _size;
+		downloaded = _bytesDownloaded;
 		progress = _progress;
 	}
 }

@@ -31,10 +31,9 @@ public class CoinPool : MonoBehaviour {
 	
 	
 	public Coin CreateCoin(){
-		GameObject bullet = Instantiate(orgCoin) as GameObject;
-		Coin instCoin = bullet.GetComponent<Coin>();
+		GameObject newCoin = Instantiate(orgCoin);
 		
-		return instCoin;
+		return newCoin.GetComponent<Coin>();
 	}
 	
 

@@ -168,17 +168,17 @@ public class GameData : MonoBehaviour {
 		if(playList == null){
 			return null;
 		}
-		foreach(PlayMusic test in playList){
-			if(test.index == index){
-				return test;
+		foreach(PlayMusic music in playList){
+			if(music.index == index){
+				return music;
 			}
 		}
 		return null;
 	}
 
 	bool CheckContainIndex(int index){
-		foreach(PlayMusic test in playList){
-			if(test.index == index){
+		foreach(PlayMusic music in playList){
+			if(music.index == index){
 				return true;
 			}
 		}

@@ -32,8 +32,6 @@ public class HPGauge : MonoBehaviour
 
     public void ShowBeat()
     {
-        Color color = bar.color;
-        int prevHp = hp;
         addBeatValue = 0;
         // Pulse rises to 0.03 over 0.1 s, then falls back over 0.2 s after that delay.
         DOTween.To(() => addBeatValue, x => addBeatValue = x, 0.03f, 0.1f);

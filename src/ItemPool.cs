@@ -28,8 +28,8 @@ public class ItemPool : MonoBehaviour {
 		}
 	}
 	public Item CreateItem(){
-		GameObject newspike = Instantiate(orgItem) as GameObject;
-		return newspike.GetComponent<Item>();
+		GameObject newItem = Instantiate(orgItem);
+		return newItem.GetComponent<Item>();
 	}
 	public Item GetItem(){
 		Item retItem;

@@ -28,7 +28,7 @@ public class SpikePool : MonoBehaviour {
 		}
 	}
 	public Spike CreateSpike(){
-		GameObject newspike = Instantiate(orgSpike) as GameObject;
+		GameObject newspike = Instantiate(orgSpike);
 		return newspike.GetComponent<Spike>();
 	}
 	public Spike GetSpike(){

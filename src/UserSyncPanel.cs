@@ -49,7 +49,7 @@ public class UserSyncPanel : MonoBehaviour
 		// The plus sign is added for zero and above, while the format supplies the minus: 5 shows
 		// "+0.05" and -3 shows "-0.03".
 		syncLabel.text =  sync >= 0 ? "+" : string.Empty;
-		syncLabel.text += string.Format("{0:n2}",((float)sync/100f));
+		syncLabel.text += string.Format("{0:n2}",sync/100f);
 
 	}
 }
