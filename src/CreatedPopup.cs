@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CreatedPopup : MonoBehaviour {
     public UISimpleBtn closeBtn;
-    public UnityEngine.Transform contentTransform;
+    public Transform contentTransform;
     public float endY = 1200;
     public bool isShow;
     float moveY;
